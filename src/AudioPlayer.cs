@@ -53,9 +53,7 @@ public class AudioPlayer : MonoBehaviour
     {
         if( Music == eSoundType.PLAY && myMusic != null )
         {
-            // The start fade is fixed at 1 second; myMusicFadeTime is used only by VOLUME and
-            // STOP.
-            Singleton<AudioManager>.Instance.PlayMusic( myMusic, 1.0f, myMusicVolume );
+            Singleton<AudioManager>.Instance.PlayMusic( myMusic, myMusicFadeTime, myMusicVolume );
         }
         else if( Music == eSoundType.VOLUME )
         {
@@ -68,7 +66,7 @@ public class AudioPlayer : MonoBehaviour
 
         if( Ambient == eSoundType.PLAY && myAmbient != null )
         {
-            Singleton<AudioManager>.Instance.PlayAmbient( myAmbient, 1.0f, myAmbientVolume );
+            Singleton<AudioManager>.Instance.PlayAmbient( myAmbient, myAmbientFadeTime, myAmbientVolume );
         }
         else if( Ambient == eSoundType.VOLUME )
         {

@@ -153,9 +153,9 @@ public class ChannelManager : MonoBehaviour
             {
 
                 float targetDelta = chanInfo.targetVolume - chanInfo.originalVolume;
-                // Linear fade: the full change spread over myFadeTime seconds. A fade time of zero
-                // divides by zero.
-                chanInfo.source.volume += Time.deltaTime * targetDelta * ( 1.0f / myFadeTime );
+                // Linear fade: the full change spread over myFadeTime seconds; a fade time of zero
+                // sets the target at once.
+                chanInfo.source.volume = myFadeTime > 0.0f ? chanInfo.source.volume + Time.deltaTime * targetDelta * ( 1.0f / myFadeTime ) : chanInfo.targetVolume;
 
                 if( targetDelta < 0.0f && chanInfo.source.volume <= chanInfo.targetVolume )
                 {

@@ -22,6 +22,8 @@ public class ConfigFile : Singleton<ConfigFile>
 
         myConfig = new Dictionary<string, string>();
         myListConfig = new Dictionary<string, List<string>>();
+        iniPath = Application.streamingAssetsPath;
+        iniFile = "/Config.ini";
 
         Load();
     }
@@ -29,7 +31,7 @@ public class ConfigFile : Singleton<ConfigFile>
     // Write Config to ini file
     private void Save()
     {
-        // The file is rebuilt from myConfig, so list sections are not written back.
+        // The file is rebuilt from myConfig, then each list section.
         if( System.IO.File.Exists( iniPath + iniFile ) )
         {
             System.IO.File.Delete(iniPath + iniFile);
@@ -42,6 +44,16 @@ public class ConfigFile : Singleton<ConfigFile>
             // write comments directly
             string val = ( pair.Key.StartsWith("#") ? pair.Value : string.Concat( pair.Key, "=", pair.Value ) );
             writer.WriteLine( val );
+        }
+
+        foreach( KeyValuePair<string, List<string>> list in myListConfig )
+        {
+            writer.WriteLine( "<" + list.Key + ">" );
+            foreach( string entry in list.Value )
+            {
+                writer.WriteLine( entry );
+            }
+            writer.WriteLine( "</" + list.Key + ">" );
         }
 
         writer.Close();
@@ -137,9 +149,9 @@ public class ConfigFile : Singleton<ConfigFile>
 
     public void ParseLines( string[] lines )
     {
-        // Only the key=value map is cleared; list sections and the open list key carry over, so
-        // reparsing the same list name throws on the duplicate.
         myConfig.Clear();
+        myListConfig.Clear();
+        myListKey = string.Empty;
         myKeyValue = 0;
 
         foreach( string line in lines )
@@ -186,8 +198,7 @@ public class ConfigFile : Singleton<ConfigFile>
     private void Load()
     {
         var data = Resources.Load<TextAsset>("Config");
-        // Splitting on "\n" alone leaves "\r" on CRLF files, which ends up in values and list
-        // entries.
-        ParseLines( data.text.Split( '\n' ) );
+        // CRLF and LF files alike.
+        ParseLines( data.text.Split( new string[] { "\r\n", "\n" }, System.StringSplitOptions.None ) );
     }
 }

@@ -13,6 +13,7 @@ public class GameManager : Singleton<GameManager>
 
     protected override void Awake()
     {
+        base.Awake();
         // Keeps the screen on while reading.
         Screen.sleepTimeout = SleepTimeout.NeverSleep;
         myPaused = false;
@@ -93,6 +94,7 @@ public class GameManager : Singleton<GameManager>
     public void StartPage( string page )
     {
         SceneManager.LoadScene( page ); 
+        MenuManager.Instance.Show( true );
         MenuManager.Instance.Pause( false );  
         SetPaused( false );
     }

@@ -101,7 +101,7 @@ public class ImageReveal : MonoBehaviour
             // Snaps to the exact rest position once time runs out.
             transform.localPosition = origPosition;
             int index = 0;
-            if( myRevealType == eAnimType.SLIDE_HORIZONTAL )
+            if( myRevealType == eAnimType.SLIDE_HORIZONTAL || myRevealType == eAnimType.SLIDE_VERTICAL )
             {
                 foreach( Transform child in transform )
                 {

@@ -10,12 +10,9 @@ public class MenuManager : Singleton<MenuManager>
 {
     public UIInGame myInGameUI;
 
-    /// <summary>
-    /// Hides Singleton.Awake, so this instance is never registered and duplicates are never removed
-    /// here; Instance falls back to a scene search.
-    /// </summary>
-    void Awake()
+    protected override void Awake()
     {
+        base.Awake();
         // Open EventSystem.
         EventSystem eventSystem = FindObjectOfType<EventSystem>();
         // Creates an EventSystem with a standalone input module only when the scene has none, so

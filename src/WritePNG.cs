@@ -7,6 +7,11 @@ public class WritePNG : MonoBehaviour {
 
     public void Render()
     {
+        RenderTexture.active = renderTexture;
+        Texture2D texture = new Texture2D( renderTexture.width, renderTexture.height, TextureFormat.RGB24, false );
+        texture.ReadPixels( new Rect( 0, 0, renderTexture.width, renderTexture.height ), 0, 0 );
+        texture.Apply();
+        System.IO.File.WriteAllBytes( GetPath(), texture.EncodeToPNG() );
     }
 
     /// <summary>
