@@ -77,7 +77,14 @@ public class EventManager
 
         for( int i = 0; i < eventListenerList.Count; i++ )
         {
-            eventListenerList[ i ]( eventObject );
+            EventListenerDelegate<T> listener = eventListenerList[ i ];
+            listener( eventObject );
+
+            // A listener that removed itself, or one before it, moved the rest down a place.
+            if( i < eventListenerList.Count && eventListenerList[ i ] != listener )
+            {
+                i--;
+            }
         }
     }
 

@@ -10,6 +10,7 @@ public class ScrollUVs : MonoBehaviour
     public string  textureName     = "_MainTex";
 
     Vector2        uvOffset        = Vector2.zero;
+    Material       myMaterial;
     
     /// <summary>
     /// Copies the material so scrolling affects only this Image and not every user of the shared
@@ -19,6 +20,14 @@ public class ScrollUVs : MonoBehaviour
         // export needs an image
         Material lNewMaterial = (Material)Instantiate( GetComponent<UnityEngine.UI.Image>().materialForRendering );
         GetComponent<UnityEngine.UI.Image>().material = lNewMaterial;
+        myMaterial = lNewMaterial;
+    }
+
+    /// <summary>
+    /// The copy belongs to this Image alone, so it goes with it.
+    /// </summary>
+    void OnDestroy ( ) {
+        Destroy( myMaterial );
     }
 
     void LateUpdate()

@@ -43,7 +43,7 @@ public class Singleton<T> : MonoBehaviour where T : MonoBehaviour {
         if (instance != null && instance != this) {
             if (preferNewInstance) {
                 Destroy(instance);
-                instance = null;
+                instance = this as T;
             } else {
                 Destroy(this);
             }

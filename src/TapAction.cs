@@ -52,7 +52,7 @@ public class TapAction : PanelAction {
                 }
 
                 // Checked after the tap, so a tap on the last frame still counts as a success.
-                if( myRemainingTime <= 0.0f ) {
+                if( !mybSuccess && myRemainingTime <= 0.0f ) {
                     mybFail = true;
                     myTapTimer.gameObject.GetComponent<TapTimer>().Fail();
                     Invoke( "ActionComplete", 0.10f );

@@ -68,8 +68,13 @@ public class UIMainMenu : MonoBehaviour
 
     public void IssueSelected(UIIssue issue)
     {
-        // A tap on the issue already current opens it; any other issue is brought to the current
-        // spot.
+        // Ignored while a slide or the load runs; a tap on the issue already current opens it; any
+        // other issue is brought to the current spot.
+        if (myInputLocks > 0)
+        {
+            return;
+        }
+
         if (issue == myCurrentIssue)
         {
             myInputLocks++;
@@ -171,8 +176,12 @@ public class UIMainMenu : MonoBehaviour
                 if (Physics.Raycast(ray, out hit))
                 {
                     // Issue hit by the tap is found from its parent, so colliders can sit on child
-                    // objects.
-                    IssueSelected(hit.transform.GetComponentInParent<UIIssue>());
+                    // objects; a collider outside any issue is no choice.
+                    UIIssue issue = hit.transform.GetComponentInParent<UIIssue>();
+                    if (issue != null)
+                    {
+                        IssueSelected(issue);
+                    }
                 }
             }
         }

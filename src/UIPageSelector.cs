@@ -114,10 +114,10 @@ public class UIPageSelector : MonoBehaviour, IPointerDownHandler, IDragHandler, 
 
     public void OnPointerUp(PointerEventData eventData)
     {
-        if (eventData.position.y < Y_TOUCH_MAX / myScreenScale.y)
+        if (eventData.position.y < Y_TOUCH_MAX / myScreenScale.y && myPageIndex >= 0)
         {
             Singleton<AudioManager>.Instance.PlaySound(SoundGlobals.SoundType.BUTTON_PRESS, 1.0f, 0.1f);
-            // Opens the chosen page; if no page was picked the index is still -99 and this throws.
+            // Opens the chosen page; with none picked (-99) nothing opens.
             Singleton<GameManager>.Instance.StartPage(myPreviewImages[myPageIndex].obj.GetComponent<UIPreviewImage>().scene);
         }
 		

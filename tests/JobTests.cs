@@ -40,6 +40,14 @@ public class JobTests : ReaderTest
         Assert.Equal( 0.0f, GameObject.Find( "Issue2" ).transform.localPosition.x );
         Assert.InRange( GameObject.Find( "Issue1" ).GetComponentInChildren<Renderer>().material.color.r, 0.0f, 0.4f );
         Assert.InRange( GameObject.Find( "Issue2" ).GetComponentInChildren<Renderer>().material.color.r, 0.8f, 1.0f );
+
+        // A tap on a collider that belongs to no issue changes nothing.
+        GameObject sign = new GameObject( "Sign" );
+        sign.transform.position = Camera.main.ScreenToWorldPoint( new Vector3( 100, 100, 10 ) );
+        sign.AddComponent<BoxCollider>().size = new Vector3( 50, 50, 1 );
+        Tap( 100, 100 );
+        Engine.Run( 2.0f );
+        Assert.InRange( GameObject.Find( "Issue1" ).transform.localPosition.x, -160.7f, -160.0f );
     }
 
     [Fact]
@@ -49,9 +57,11 @@ public class JobTests : ReaderTest
         {
             Player.Start();
             Tap();
+            Tap();
         } );
 
-        Assert.Contains( "ADBMobile.TrackState Issue1 cd.appId=reader-local, cd.appName=Motion Comic Reader", log );
+        // The second tap comes while the issue opens, and is ignored.
+        Assert.Single( log.Split( '\n' ), l => l.Contains( "ADBMobile.TrackState Issue1 cd.appId=reader-local, cd.appName=Motion Comic Reader" ) );
         Assert.True( GameObject.Find( "Issue1" ).GetComponentInChildren<Animator>().GetBool( "open" ) );
         Assert.Equal( 0.0f, Loop( "MusicManager", "MenuMusic" ).volume );
         Assert.Contains( "Select", OneShots() );
@@ -390,6 +400,15 @@ public class JobTests : ReaderTest
         EventManager.Instance.RemoveListener( second );
         EventManager.Instance.SendEvent( new Ping() );
         Assert.Equal( new[] { "first", "second", "second" }, calls );
+
+        // A listener that removes itself while called; the next one is still called.
+        EventManager.EventListenerDelegate<Ping> once = null;
+        once = e => EventManager.Instance.RemoveListener( once );
+        EventManager.Instance.AddListener( once );
+        EventManager.Instance.AddListener( second );
+        EventManager.Instance.SendEvent( new Ping() );
+        EventManager.Instance.RemoveListener( second );
+        Assert.Equal( new[] { "first", "second", "second", "second" }, calls );
     }
 
     [Fact]
