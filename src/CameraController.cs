@@ -158,7 +158,6 @@ public class CameraController : MonoBehaviour
         myCameraState = CameraState.OverrideStart;
         myLastDeltaMag = -1.0f;
         myLastMousePos = Vector3.zero;
-        myLastDeltaMag = -1.0f;
     }
 
     private void FollowFinger( Vector3 delta )

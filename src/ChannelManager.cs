@@ -148,7 +148,6 @@ public class ChannelManager : MonoBehaviour
         while( iFadeComplete < myNumLoopChannels )
         {   
             iFadeComplete = 0;     
-            int index = 0;
             foreach( Channel chanInfo in myLoopChannels )
             {
 
@@ -170,7 +169,6 @@ public class ChannelManager : MonoBehaviour
                     iFadeComplete++;
                 }
             }
-            ++index;
             yield return new WaitForEndOfFrame();
         }
     }

@@ -39,7 +39,7 @@ public class GameManager : Singleton<GameManager>
     public static float Round( float value, int digits )
     {
         // Round(1.2345, 2): mult 100, 123.45 rounds to 123, giving 1.23.
-        float mult = Mathf.Pow( 10.0f, (float)digits );
+        float mult = Mathf.Pow( 10.0f, digits );
         return Mathf.Round( value * mult ) / mult;
     }
 

@@ -40,7 +40,7 @@ public class MenuManager : Singleton<MenuManager>
         {
             // Loads the prefab from Resources at UI/InGameUI. Show needs myInGameUI to be set,
             // while Pause and SetPageList skip when it is missing.
-            myInGameUI = Instantiate(Resources.Load<UIInGame>("UI/InGameUI")) as UIInGame;
+            myInGameUI = Instantiate(Resources.Load<UIInGame>("UI/InGameUI"));
             myInGameUI.transform.parent = transform;
         }
     }

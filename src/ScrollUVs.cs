@@ -18,7 +18,7 @@ public class ScrollUVs : MonoBehaviour
     /// </summary>
     void Awake ( ) {
         // export needs an image
-        Material lNewMaterial = (Material)Instantiate( GetComponent<UnityEngine.UI.Image>().materialForRendering );
+        Material lNewMaterial = Instantiate( GetComponent<UnityEngine.UI.Image>().materialForRendering );
         GetComponent<UnityEngine.UI.Image>().material = lNewMaterial;
         myMaterial = lNewMaterial;
     }

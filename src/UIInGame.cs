@@ -35,7 +35,7 @@ public class UIInGame : UIMenu
             myPauseMenu.gameObject.SetActive( true );
             // While paused, the button shows the play sprite, which is the action it will take
             // next.
-            myPauseButton.sprite = myPlaySprite; ;
+            myPauseButton.sprite = myPlaySprite;
         } else {
             myPauseMenu.gameObject.SetActive( false );
             myPauseButton.sprite = myPauseSprite;

@@ -72,7 +72,7 @@ public class UIPageSelector : MonoBehaviour, IPointerDownHandler, IDragHandler, 
             obj.transform.SetParent(transform);
             // Thumbnails spread evenly over the reference width, e.g. 4 pages at width 1600 sit at
             // 0, 400, 800 and 1200.
-            float x = ((float)cnt / (float)(pages.Count)) * canvas.GetComponent<CanvasScaler>().referenceResolution.x;
+            float x = ((float)cnt / pages.Count) * canvas.GetComponent<CanvasScaler>().referenceResolution.x;
             obj.GetComponent<RectTransform>().anchoredPosition = new Vector2(x, 0.0f);
             obj.GetComponent<RectTransform>().pivot = new Vector2(PIVOT_X, 0.0f);
             
@@ -126,7 +126,7 @@ public class UIPageSelector : MonoBehaviour, IPointerDownHandler, IDragHandler, 
 
     public void UpdatePreviewImage(float x)
     {
-        GameObject obj = FindClosestPreviewImage(x, out myPageIndex);
+        FindClosestPreviewImage(x, out myPageIndex);
     }
 	
     /// <summary>

@@ -19,7 +19,6 @@ public class WritePNG : MonoBehaviour {
     /// </summary>
     public string GetPath()
     {
-        string path = "Assets/Resources/UI/Previews/" + SceneManager.GetActiveScene().name + ".png";
-        return path;
+        return "Assets/Resources/UI/Previews/" + SceneManager.GetActiveScene().name + ".png";
     }
 }
