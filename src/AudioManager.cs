@@ -27,8 +27,8 @@ public class AudioManager : Singleton<AudioManager>
     void Start()
     {
         // Saved volumes default to 0.5 when unset, which maps to the middle of the mixer range.
-        SetMusicGlobalVolume(Singleton<PersistentData>.Instance.GetFloat( "MusicVolume", 0.5f ));
-        SetSFXGlobalVolume(Singleton<PersistentData>.Instance.GetFloat( "SFXVolume", 0.5f ));
+        SetMusicGlobalVolume(Singleton<PersistentData>.Instance.GetFloat( UIOptions.MUSIC_VOLUME, 0.5f ));
+        SetSFXGlobalVolume(Singleton<PersistentData>.Instance.GetFloat( UIOptions.SFX_VOLUME, 0.5f ));
     }
 
     public void PlayMusic( AudioClip audioClip, float fadeTime, float volume )

@@ -12,7 +12,7 @@ public class ConfigFile : Singleton<ConfigFile>
 
     private string iniPath;
     private string iniFile;
-    private int myKeyValue;
+    private int myCommentCount;
     private string myListKey = string.Empty;
 
     protected override void Awake()
@@ -75,7 +75,7 @@ public class ConfigFile : Singleton<ConfigFile>
         Dictionary<string, string> config = new Dictionary<string, string>();
         Dictionary<string, List<string>> listConfig = new Dictionary<string, List<string>>();
 
-        string myListKey = string.Empty;
+        string listKey = string.Empty;
         string path = Application.streamingAssetsPath;
         string filename = "/Config.ini";
         
@@ -92,21 +92,21 @@ public class ConfigFile : Singleton<ConfigFile>
                     config.Add( string.Concat( "#", k ), line );
                     ++k;
                 }
-                else if( line.StartsWith( "<" ) && myListKey == string.Empty )
+                else if( line.StartsWith( "<" ) && listKey == string.Empty )
                 {
                     // A "<name>" line opens a list; the next line starting with "<" closes it.
-                    myListKey = line.Replace('<',' ').Replace('>',' ').Trim();
-                    listConfig.Add( myListKey, new List<string>() );
+                    listKey = line.Replace('<',' ').Replace('>',' ').Trim();
+                    listConfig.Add( listKey, new List<string>() );
                 }
-                else if( myListKey != string.Empty )
+                else if( listKey != string.Empty )
                 {
                     if( line.StartsWith( "<" ) )
                     {
-                        myListKey = string.Empty;
+                        listKey = string.Empty;
                     }
                     else
                     {
-                        listConfig[ myListKey ].Add( line.Trim() );
+                        listConfig[ listKey ].Add( line.Trim() );
                     }
                 }
                 else
@@ -152,14 +152,14 @@ public class ConfigFile : Singleton<ConfigFile>
         myConfig.Clear();
         myListConfig.Clear();
         myListKey = string.Empty;
-        myKeyValue = 0;
+        myCommentCount = 0;
 
         foreach( string line in lines )
         {
             if( line.StartsWith( "#" ) )
             {
-                myConfig.Add( string.Concat( "#", myKeyValue ), line );
-                ++myKeyValue;
+                myConfig.Add( string.Concat( "#", myCommentCount ), line );
+                ++myCommentCount;
 
             }
             else if( line.StartsWith( "<" ) && myListKey == string.Empty )
@@ -187,8 +187,8 @@ public class ConfigFile : Singleton<ConfigFile>
                 }
                 else
                 {
-                    myConfig.Add( string.Concat( "#", myKeyValue ), split[0] );
-                    ++myKeyValue;
+                    myConfig.Add( string.Concat( "#", myCommentCount ), split[0] );
+                    ++myCommentCount;
                 }
             }
         }
