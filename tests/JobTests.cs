@@ -12,7 +12,7 @@ using Xunit;
 public class JobTests : ReaderTest
 {
     [Fact]
-    public void J01_Start()
+    public void Start()
     {
         PlayerPrefs.SetFloat( UIOptions.MUSIC_VOLUME, 0.2f );
         PlayerPrefs.SetFloat( UIOptions.SFX_VOLUME, 0.0f );
@@ -29,7 +29,7 @@ public class JobTests : ReaderTest
     }
 
     [Fact]
-    public void J02_IssueCarousel()
+    public void IssueCarousel()
     {
         Player.Start();
         Swipe( 900, 800 );
@@ -51,7 +51,7 @@ public class JobTests : ReaderTest
     }
 
     [Fact]
-    public void J03_OpenIssue()
+    public void OpenAnIssue()
     {
         string log = Log( () =>
         {
@@ -75,7 +75,7 @@ public class JobTests : ReaderTest
     }
 
     [Fact]
-    public void J04_PagePlayback()
+    public void PagePlayback()
     {
         OpenIssue();
         string log = Log( () => Assert.True( RunUntil( () => GameObject.Find( "CameraShake" ) != null ) ) );
@@ -95,7 +95,7 @@ public class JobTests : ReaderTest
     }
 
     [Fact]
-    public void J05_TapToHurry()
+    public void TapToHurry()
     {
         OpenIssue();
         Engine.Frame( FRAME );
@@ -111,7 +111,7 @@ public class JobTests : ReaderTest
     }
 
     [Fact]
-    public void J06_TapChallenge()
+    public void TapChallenge()
     {
         OpenIssue();
         Assert.True( RunUntil( () => GameObject.Find( "Tap" ) != null ) );
@@ -133,7 +133,7 @@ public class JobTests : ReaderTest
     }
 
     [Fact]
-    public void J07_Camera()
+    public void CameraPanAndZoom()
     {
         OpenIssue();
         Engine.Run( 0.5f );
@@ -155,7 +155,7 @@ public class JobTests : ReaderTest
     }
 
     [Fact]
-    public void J08_PageTurn()
+    public void PageTurn()
     {
         OpenIssue();
         Swipe( 1200, 700 );
@@ -177,7 +177,7 @@ public class JobTests : ReaderTest
     }
 
     [Fact]
-    public void J09_Pause()
+    public void Pause()
     {
         OpenIssue();
         UIInGame ui = MenuManager.Instance.myInGameUI;
@@ -193,7 +193,7 @@ public class JobTests : ReaderTest
     }
 
     [Fact]
-    public void J10_Options()
+    public void Options()
     {
         OpenIssue();
         UIInGame ui = MenuManager.Instance.myInGameUI;
@@ -220,7 +220,7 @@ public class JobTests : ReaderTest
     }
 
     [Fact]
-    public void J11_PageSelector()
+    public void PageSelector()
     {
         OpenIssue();
         UIPageSelector selector = Find<UIPageSelector>( "PageSelector" );
@@ -239,7 +239,7 @@ public class JobTests : ReaderTest
     }
 
     [Fact]
-    public void J12_Quit()
+    public void Quit()
     {
         OpenIssue();
         UIInGame ui = MenuManager.Instance.myInGameUI;
@@ -253,7 +253,7 @@ public class JobTests : ReaderTest
     }
 
     [Fact]
-    public void J13_PageAudio()
+    public void PageAudio()
     {
         // Page1 plays: halfway through its 2 s music fade, its 0.5 s ambient fade done.
         OpenIssue();
@@ -274,7 +274,7 @@ public class JobTests : ReaderTest
     }
 
     [Fact]
-    public void J14_AnimationEventSound()
+    public void AnimationEventSound()
     {
         OpenIssue();
         AudioClip boing = new AudioClip { name = "Boing" };
@@ -284,7 +284,7 @@ public class JobTests : ReaderTest
     }
 
     [Fact]
-    public void J15_ImageReveal()
+    public void ImageRevealEndsAtRest()
     {
         // Page1 fades in.
         OpenIssue();
@@ -304,7 +304,7 @@ public class JobTests : ReaderTest
     }
 
     [Fact]
-    public void J16_ScrollingTexture()
+    public void ScrollingTexture()
     {
         OpenIssue();
         Image clouds = Find<Image>( "Clouds" );
@@ -318,7 +318,7 @@ public class JobTests : ReaderTest
     }
 
     [Fact]
-    public void J17_Settings()
+    public void Settings()
     {
         PersistentData data = PersistentData.Instance;
         data.Set( "Name", "Reader" );
@@ -335,7 +335,7 @@ public class JobTests : ReaderTest
     }
 
     [Fact]
-    public void J18_Config()
+    public void Config()
     {
         // The Config resource has CRLF line ends.
         ConfigFile config = ConfigFile.Instance;
@@ -359,7 +359,7 @@ public class JobTests : ReaderTest
     }
 
     [Fact]
-    public void J19_Analytics()
+    public void Analytics()
     {
         Player.Start();
         string log = Log( () => ADBAnalytics.Instance.TrackAction( "share" ) );
@@ -367,7 +367,7 @@ public class JobTests : ReaderTest
     }
 
     [Fact]
-    public void J20_PreviewImage()
+    public void PreviewImage()
     {
         OpenIssue();
         string path = "Assets/Resources/UI/Previews/Page1.png";
@@ -384,7 +384,7 @@ public class JobTests : ReaderTest
     }
 
     [Fact]
-    public void J21_Events()
+    public void Events()
     {
         List<string> calls = new List<string>();
         EventManager.EventListenerDelegate<Ping> first = e => calls.Add( "first" );
@@ -412,7 +412,7 @@ public class JobTests : ReaderTest
     }
 
     [Fact]
-    public void J22_Round()
+    public void Round()
     {
         Assert.Equal( 1.23f, GameManager.Round( 1.2345f, 2 ) );
         Assert.Equal( -2.718f, GameManager.Round( -2.71828f, 3 ) );
